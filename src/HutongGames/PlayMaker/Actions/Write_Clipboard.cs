@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	[ActionCategory(ActionCategory.Application)]
+    [ Tooltip("put string in the system clipboard")]
+	public class Write_Clipboard : FsmStateAction
+	{
+
+		[RequiredField]
+		public FsmString text;   
+		public override void Reset()
+		{
+            text = string.Empty;
+		}
+		
+		public override void OnEnter()
+		{
+			string stringToEdit = text.Value;
+			// A throwaway TextEditor is used to reach the system clipboard through select-all and
+			// copy.
+			TextEditor te = new TextEditor();
+			 te.text = stringToEdit;
+			 te.SelectAll();
+			 te.Copy();
+			 Finish();
+
+		}
+		
+	}
+}
