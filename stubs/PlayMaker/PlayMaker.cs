@@ -4,6 +4,7 @@
 // state. PlayMakerFSM drives it from the frames on its GameObject, which is the FSM's owner.
 using System;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -44,6 +45,24 @@ namespace HutongGames.PlayMaker
         {
             if (IsRunning)
                 action.OnUpdate();
+        }
+
+        /// <summary>
+        /// What PlayMaker's editor does when an action is added to a state: Reset, then a new variable
+        /// for every field left empty, and an event named after its field for every event.
+        /// </summary>
+        public static FsmStateAction NewAction(Type actionType)
+        {
+            FsmStateAction stateAction = (FsmStateAction)Activator.CreateInstance(actionType);
+            stateAction.Reset();
+            foreach (FieldInfo field in actionType.GetFields())
+            {
+                if (field.FieldType == typeof(FsmEvent))
+                    field.SetValue(stateAction, new FsmEvent(field.Name));
+                else if (field.FieldType.Namespace == typeof(Fsm).Namespace && field.GetValue(stateAction) == null)
+                    field.SetValue(stateAction, Activator.CreateInstance(field.FieldType));
+            }
+            return stateAction;
         }
 
         /// <summary>An FsmOwnerDefault names the FSM's owner.</summary>

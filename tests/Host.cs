@@ -1,0 +1,38 @@
+using System;
+using System.Diagnostics;
+using System.Threading;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using Xunit;
+
+// The tests share the static global, the screen and the clipboard.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Plays Unity's and PlayMaker's part: makes an action as the editor does and runs it in a state.</summary>
+static class Host
+{
+    public static T NewAction<T>() where T : FsmStateAction
+    {
+        return (T)Fsm.NewAction(typeof(T));
+    }
+
+    /// <summary>Enters the state on the owner's FSM and runs frames until it ends, or up to 10 seconds.</summary>
+    public static Fsm Run(FsmStateAction action, GameObject owner = null)
+    {
+        owner = owner ?? new GameObject("Owner");
+        Fsm fsm = (owner.GetComponent<PlayMakerFSM>() ?? owner.AddComponent<PlayMakerFSM>()).Fsm;
+        fsm.Enter(action);
+        Frames(() => !fsm.IsRunning);
+        return fsm;
+    }
+
+    public static void Frames(Func<bool> done)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (!done() && clock.Elapsed < TimeSpan.FromSeconds(10))
+        {
+            PlayerLoop.RunFrame();
+            Thread.Sleep(1);
+        }
+    }
+}
