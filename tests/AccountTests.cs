@@ -53,7 +53,7 @@ public class AccountTests
     {
         global.PM_ConnectionState = 0;
         click();
-        Host.Frames(() => !PlayerLoop.Waiting);
+        PlayerLoop.RunUntil(() => !PlayerLoop.Waiting);
         return global.PM_ConnectionState;
     }
 
@@ -181,7 +181,7 @@ public class AccountTests
         Click(setMoney.OnClick);
         Menu<UGUI_getOnlineMoneyMenu>();
         PlayerLoop.RunFrame();
-        Host.Frames(() => !PlayerLoop.Waiting);
+        PlayerLoop.RunUntil(() => !PlayerLoop.Waiting);
         Assert.Equal("50", global.usermoney);
         GameObject label = new GameObject("Money");
         label.AddComponent<Text>();

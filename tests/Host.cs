@@ -1,6 +1,3 @@
-using System;
-using System.Diagnostics;
-using System.Threading;
 using HutongGames.PlayMaker;
 using UnityEngine;
 using Xunit;
@@ -22,17 +19,7 @@ static class Host
         owner = owner ?? new GameObject("Owner");
         Fsm fsm = (owner.GetComponent<PlayMakerFSM>() ?? owner.AddComponent<PlayMakerFSM>()).Fsm;
         fsm.Enter(action);
-        Frames(() => !fsm.IsRunning);
+        PlayerLoop.RunUntil(() => !fsm.IsRunning);
         return fsm;
-    }
-
-    public static void Frames(Func<bool> done)
-    {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed < TimeSpan.FromSeconds(10))
-        {
-            PlayerLoop.RunFrame();
-            Thread.Sleep(1);
-        }
     }
 }

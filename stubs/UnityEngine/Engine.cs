@@ -5,7 +5,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -36,6 +38,7 @@ namespace UnityEngine
         {
             T component = new T();
             component.gameObject = this;
+            component.name = name;
             components.Add(component);
             (component as MonoBehaviour)?.Message("Awake");
             return component;
@@ -168,6 +171,17 @@ namespace UnityEngine
             behaviours.ForEach(b => b.Message("Update"));
             behaviours.ForEach(b => b.StepCoroutines());
             Active<Camera>().ForEach(c => c.Render());
+        }
+
+        /// <summary>Runs frames, a millisecond apart, until done says so or ten seconds have gone.</summary>
+        public static void RunUntil(Func<bool> done)
+        {
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed < TimeSpan.FromSeconds(10))
+            {
+                RunFrame();
+                Thread.Sleep(1);
+            }
         }
 
         /// <summary>True while a coroutine on an active object has not ended.</summary>
