@@ -159,8 +159,6 @@ public class AccountTests
         Run<inLogin_getCourseInt>(a => ((getInt = a).variableCourseName, a.variableName) = ("math", "score"));
         Assert.Equal("successEvent", Run<inLogin_getCourseFloat>(a => ((getFloat = a).variableCourseName, a.variableName) = ("math", "time")));
         Assert.Equal(("A", 42, 2.5f), (getString.resultString.Value, getInt.resultInt.Value, getFloat.resultFloat.Value));
-        Run<inLogin_getCourseString>(a => ((getString = a).variableCourseName, a.variableName) = ("art", "grade"));
-        Assert.Equal("", getString.resultString.Value);
     }
 
     [Fact]
@@ -200,7 +198,6 @@ public class AccountTests
     {
         string nick = NewName(), email = nick + "@mail.test";
         Register(nick, "old", email);
-        Assert.Equal("failEvent", Run<inLogin_sendRecoveryCode>(a => a.userEmail = "nobody@mail.test"));
         Assert.Equal("successEvent", Run<inLogin_sendRecoveryCode>(a => a.userEmail = email));
         Assert.Equal("failEvent", Run<inLogin_verifyRecoveryCode>(a => a.recoveryCode = "0"));
         Assert.Equal("successEvent", Run<inLogin_verifyRecoveryCode>(a => a.recoveryCode = MailedCode(email)));

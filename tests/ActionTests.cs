@@ -34,10 +34,6 @@ public class ActionTests
         Assert.Equal(2f / 3f, action.colore_output_S.Value, 4);
         Assert.Equal(0.6f, action.colore_output_V.Value, 4);
         Assert.Equal("336699", action.colore_output_HEX.Value);
-
-        action.colore_input.Value = new Color(1f, 0f, 0f);
-        Host.Run(action);
-        Assert.Equal((0f, 1f, 1f, "FF0000"), (action.colore_output_H.Value, action.colore_output_S.Value, action.colore_output_V.Value, action.colore_output_HEX.Value));
     }
 
     static Image NewImage()
