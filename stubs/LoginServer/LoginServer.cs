@@ -49,6 +49,7 @@ public class LoginServer
         {
             HttpListenerContext context = listener.GetContext();
             NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
+            Func<string, string> field = name => AES.decrypt(form[name]) ?? string.Empty;
             int status = 200;
             string reply;
             if (form["PHP_hash"] != global.gameHashCode)
@@ -58,11 +59,11 @@ public class LoginServer
             }
             else if (context.Request.Url.AbsolutePath == "/account.php")
             {
-                reply = AccountRequest(context, field => AES.decrypt(form[field]) ?? string.Empty);
+                reply = AccountRequest(context, field);
             }
             else
             {
-                reply = Variable(context, field => AES.decrypt(form[field]) ?? string.Empty, ref status);
+                reply = Variable(context, field, ref status);
             }
             byte[] body = Encoding.UTF8.GetBytes(reply);
             context.Response.StatusCode = status;
