@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -159,6 +160,33 @@ public class AccountTests
         Run<inLogin_getCourseInt>(a => ((getInt = a).variableCourseName, a.variableName) = ("math", "score"));
         Assert.Equal("successEvent", Run<inLogin_getCourseFloat>(a => ((getFloat = a).variableCourseName, a.variableName) = ("math", "time")));
         Assert.Equal(("A", 42, 2.5f), (getString.resultString.Value, getInt.resultInt.Value, getFloat.resultFloat.Value));
+    }
+
+    [Fact]
+    public void CourseFloat_ReadsTheSameInAnyCulture()
+    {
+        LoggedIn();
+        CultureInfo before = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        (comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+        float Get()
+        {
+            inLogin_getCourseFloat getFloat = null;
+            Run<inLogin_getCourseFloat>(a => ((getFloat = a).variableCourseName, a.variableName) = ("math", "time"));
+            return getFloat.resultFloat.Value;
+        }
+        try
+        {
+            CultureInfo.CurrentCulture = comma;
+            Run<inLogin_setCourseFloat>(a => (a.variableCourseName, a.variableName, a.floatValue) = ("math", "time", 2.5f));
+            Assert.Equal(2.5f, Get());
+            // Another device, with a dot as decimal separator, reads the same value.
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            Assert.Equal(2.5f, Get());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
@@ -55,9 +56,9 @@ namespace HutongGames.PlayMaker.Actions
                 if (go == null)
                 { return; }
                 float mynumber = 0f;
-                // Unparsable text gives 0 and still fires successEvent; parsing follows the
-                // current culture.
-                float.TryParse(go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableResult.ToString(), out mynumber);
+                // Unparsable text gives 0 and still fires successEvent; the text is read with a
+                // dot as decimal separator whatever the device's culture.
+                float.TryParse(go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableResult.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out mynumber);
                 resultFloat.Value = mynumber;
 
                 Fsm.Event(successEvent);

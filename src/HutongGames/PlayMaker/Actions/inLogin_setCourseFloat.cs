@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
@@ -40,8 +41,9 @@ namespace HutongGames.PlayMaker.Actions
             // Reset to pending so a stale 1 or 2 does not end this request.
             @global.PM_VariableState = 0;
             go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableName = variableName.Value;
-            // float.ToString uses the current culture, so 1.5 may be sent as "1,5".
-            go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableValue = floatValue.Value.ToString();
+            // Sent with a dot as decimal separator whatever the device's culture, as
+            // inLogin_getCourseFloat reads it.
+            go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableValue = floatValue.Value.ToString(CultureInfo.InvariantCulture);
             go.SendMessage("setOnlineCourseVariable");
         }
 
