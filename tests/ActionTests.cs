@@ -124,7 +124,9 @@ public class ActionTests
         action._cameraWithRendTexture = camera;
         action.filename = "test-" + compression + ".exr";
         action.compression = compression;
+        int textures = Resources.FindObjectsOfTypeAll<Texture2D>().Length;
         Host.Run(action);
+        Assert.Equal(textures, Resources.FindObjectsOfTypeAll<Texture2D>().Length);
 
         byte[] file = File.ReadAllBytes(Path.Combine(desktop, action.filename.Value));
         Assert.Equal(20000630, BitConverter.ToInt32(file, 0));

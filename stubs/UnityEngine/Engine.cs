@@ -1,7 +1,8 @@
 // Stand-in for Unity's engine core (UnityEngine): GameObjects with components, the messages Unity sends
 // to a MonoBehaviour (Awake when added, Start before its first Update, Update every frame), coroutines,
-// SendMessage, Time and Debug, and PlayerLoop, the host's side that runs one frame. Only what the
-// project's scripts call; no scenes, physics or rendering beyond what Camera says.
+// SendMessage, Time and Debug, Destroy and Resources for the textures, and PlayerLoop, the host's side
+// that runs one frame. Only what the project's scripts call; no scenes, physics or rendering beyond what
+// Camera says.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +14,20 @@ namespace UnityEngine
 {
     public class Object
     {
+        /// <summary>The objects that hold engine memory (textures) until they are destroyed.</summary>
+        internal static readonly List<Object> loaded = new List<Object>();
+
         public string name;
+
+        public static void Destroy(Object obj) { loaded.Remove(obj); }
+    }
+
+    public static class Resources
+    {
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            return Object.loaded.FindAll(o => o is T).ConvertAll(o => (T)o).ToArray();
+        }
     }
 
     public class GameObject : Object

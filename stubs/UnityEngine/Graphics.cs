@@ -22,6 +22,7 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
             pixels = new Color[width * height];
+            loaded.Add(this);
         }
     }
 

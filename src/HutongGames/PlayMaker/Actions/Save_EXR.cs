@@ -45,6 +45,7 @@ namespace HutongGames.PlayMaker.Actions
                 // The name is joined to the desktop path as is, so it must include the .exr
                 // extension. An existing file with that name is overwritten.
                 File.WriteAllBytes(folder + "/" + filename.Value, data);
+                UnityEngine.Object.Destroy(texture);
             }
 
             else
@@ -58,6 +59,7 @@ namespace HutongGames.PlayMaker.Actions
                      byte[] data = texture.EncodeToEXR(Texture2D.EXRFlags.OutputAsFloat);
                      string folder = System.Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
                      File.WriteAllBytes(folder + "/" + filename.Value, data);
+                     UnityEngine.Object.Destroy(texture);
                   
             }
 
