@@ -51,6 +51,7 @@ public class inLogin_playmakerCourseVariable : MonoBehaviour {
 		if (w.error != null) {
 			//error connection
 			global.PM_VariableState = 2;
+			w.Dispose();
 		} else {
 			
 			// Appending an empty string turns a null decrypt result into an empty string before
@@ -91,6 +92,7 @@ public class inLogin_playmakerCourseVariable : MonoBehaviour {
 		if (w.error != null) {
 			//error connection
 			global.PM_VariableState = 2;
+			w.Dispose();
 		} else {
 			
 			Debug.Log ("FROM PHP: "+w.text);

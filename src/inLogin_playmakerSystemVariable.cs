@@ -52,6 +52,7 @@ public class inLogin_playmakerSystemVariable : MonoBehaviour {
 		if (w.error != null) {
 			//error connection
 			global.PM_VariableState = 2;
+			w.Dispose();
 		} else {
 			
 			// Appending an empty string turns a null decrypt result into an empty string before
@@ -92,6 +93,7 @@ public class inLogin_playmakerSystemVariable : MonoBehaviour {
 		if (w.error != null) {
 			//error connection
 			global.PM_VariableState = 2;
+			w.Dispose();
 		} else {
 			
 			Debug.Log ("FROM PHP: "+w.text);

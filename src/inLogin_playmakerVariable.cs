@@ -39,6 +39,7 @@ public class inLogin_playmakerVariable : MonoBehaviour {
 		if (w.error != null) {
 			//error connection
 			global.PM_VariableState = 2;
+			w.Dispose();
 		} else {
 			// An empty reply leaves the previous onlineVariableResult in place.
 			if(w.text.Length > 0)

@@ -44,6 +44,7 @@ public class loginMenu : MonoBehaviour {
 		if (w.error != null) {
 			//error connection
 			global.PM_ConnectionState = 200;
+			w.Dispose();
 		} else {
 			switch (w.text.Trim()) {
 				case "LOGIN_OK":
