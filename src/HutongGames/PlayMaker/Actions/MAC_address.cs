@@ -33,7 +33,6 @@ namespace HutongGames.PlayMaker.Actions
                 // report an empty address leave the value empty, so the next adapter gets a turn.
                 if (MACaddress.Value == string.Empty)
                 {
-                    IPInterfaceProperties properties = adapter.GetIPProperties();
                     // The address is written as hex digits with no separators, for example
                     // "001122AABBCC".
                     MACaddress.Value = adapter.GetPhysicalAddress().ToString();

@@ -16,11 +16,10 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnEnter()
 		{
-			string stringToEdit = text.Value;
 			// A throwaway TextEditor is used to reach the system clipboard through select-all and
 			// copy.
 			TextEditor te = new TextEditor();
-			 te.text = stringToEdit;
+			 te.text = text.Value;
 			 te.SelectAll();
 			 te.Copy();
 			 Finish();

@@ -53,7 +53,7 @@ namespace HutongGames.PlayMaker.Actions
 			// The owner must carry inLogin_playmakerVariable, which reads these two fields when
 			// "setOnlineVariable" arrives.
 			owner.GetComponent<inLogin_playmakerVariable>().onlineVariableName = variableName.Value;
-			owner.GetComponent<inLogin_playmakerVariable>().onlineVariableValue = stringValue.Value.ToString();
+			owner.GetComponent<inLogin_playmakerVariable>().onlineVariableValue = stringValue.Value;
 			owner.SendMessage ("setOnlineVariable");
 		}
 		/// <summary>
@@ -120,7 +120,7 @@ namespace HutongGames.PlayMaker.Actions
 			// Same shared flag and 0/1/2 meaning as inLogin_setString.
 			@global.PM_VariableState = 0;
 			owner.GetComponent<inLogin_playmakerSystemVariable>().onlineVariableName = variableName.Value;
-			owner.GetComponent<inLogin_playmakerSystemVariable>().onlineVariableValue = stringValue.Value.ToString();
+			owner.GetComponent<inLogin_playmakerSystemVariable>().onlineVariableValue = stringValue.Value;
 			// The method name must match inLogin_playmakerSystemVariable.setOnlineSystemVariable
 			// exactly.
 			owner.SendMessage ("setOnlineSystemVariable");

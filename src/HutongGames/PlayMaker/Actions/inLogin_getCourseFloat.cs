@@ -58,7 +58,7 @@ namespace HutongGames.PlayMaker.Actions
                 float mynumber = 0f;
                 // Unparsable text gives 0 and still fires successEvent; the text is read with a
                 // dot as decimal separator whatever the device's culture.
-                float.TryParse(go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableResult.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out mynumber);
+                float.TryParse(go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableResult, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out mynumber);
                 resultFloat.Value = mynumber;
 
                 Fsm.Event(successEvent);

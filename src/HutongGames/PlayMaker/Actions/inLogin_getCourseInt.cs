@@ -57,7 +57,7 @@ namespace HutongGames.PlayMaker.Actions
                 int mynumber = 0;
                 // "3.5", empty text or values beyond int range all give 0, and success still
                 // fires.
-                int.TryParse(go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableResult.ToString(), out mynumber);
+                int.TryParse(go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableResult, out mynumber);
                 resultInt.Value = mynumber;
 
                 Fsm.Event(successEvent);

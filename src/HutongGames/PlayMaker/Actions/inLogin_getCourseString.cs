@@ -57,7 +57,7 @@ namespace HutongGames.PlayMaker.Actions
 
                 // The result is taken as text with no conversion, so an empty value still counts
                 // as success.
-                resultString.Value = go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableResult.ToString();
+                resultString.Value = go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableResult;
 
                 Fsm.Event(successEvent);
             }

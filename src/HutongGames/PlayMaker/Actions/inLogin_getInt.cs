@@ -49,7 +49,7 @@ namespace HutongGames.PlayMaker.Actions
 
                 int mynumber = 0;
                 // Non-integer or out-of-range text leaves 0 and still fires successEvent.
-                int.TryParse(go.GetComponent<inLogin_playmakerVariable>().onlineVariableResult.ToString(), out mynumber);
+                int.TryParse(go.GetComponent<inLogin_playmakerVariable>().onlineVariableResult, out mynumber);
                 resultInt.Value = mynumber;
 
                 Fsm.Event(successEvent);

@@ -49,7 +49,7 @@ namespace HutongGames.PlayMaker.Actions
                 { return; }
 
                 // Copied as text unchanged; an empty result still fires successEvent.
-                resultString.Value = go.GetComponent<inLogin_playmakerVariable>().onlineVariableResult.ToString();
+                resultString.Value = go.GetComponent<inLogin_playmakerVariable>().onlineVariableResult;
 
                 Fsm.Event(successEvent);
             }

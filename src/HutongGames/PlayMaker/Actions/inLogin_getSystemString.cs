@@ -53,7 +53,7 @@ namespace HutongGames.PlayMaker.Actions
                 { return; }
 
                 // Taken as text unchanged; an empty result still counts as success.
-                resultString.Value = go.GetComponent<inLogin_playmakerSystemVariable>().onlineVariableResult.ToString();
+                resultString.Value = go.GetComponent<inLogin_playmakerSystemVariable>().onlineVariableResult;
 
                 Fsm.Event(successEvent);
             }

@@ -41,7 +41,7 @@ namespace HutongGames.PlayMaker.Actions
             // one.
             @global.PM_VariableState = 0;
             go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableName = variableName.Value;
-            go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableValue = stringValue.Value.ToString();
+            go.GetComponent<inLogin_playmakerCourseVariable>().onlineVariableValue = stringValue.Value;
             go.SendMessage("setOnlineCourseVariable");
         }
 
