@@ -57,14 +57,14 @@ public class inLogin_playmakerSystemVariable : MonoBehaviour {
 			
 			// Appending an empty string turns a null decrypt result into an empty string before
 			// Trim.
-			string testing = AES.decrypt(w.text) + string.Empty;
-			testing = testing.Trim();
+			string decrypted = AES.decrypt(w.text) + string.Empty;
+			decrypted = decrypted.Trim();
 			
 			// An empty reply leaves the previous onlineVariableResult in place, yet the request
 			// still counts as a success.
 			if(w.text.Length > 0)
 			{
-				onlineVariableResult = testing;
+				onlineVariableResult = decrypted;
 			}
 
 			global.PM_VariableState = 1;
@@ -75,13 +75,13 @@ public class inLogin_playmakerSystemVariable : MonoBehaviour {
 		
 	} //end GetOnlineSystemVariable
 	
-	public System.Collections.IEnumerator SetOnlineSystemVariable(string myVarToGet, string varValue ) {
+	public System.Collections.IEnumerator SetOnlineSystemVariable(string myVarToSet, string varValue ) {
 		WWWForm form = new WWWForm ();
 		form.AddField("PHP_hash", global.gameHashCode);
 		
 		form.AddField("PHP_applicationname", AES.encrypt(global.applicationname));
 		
-		form.AddField("PHP_variable", AES.encrypt(myVarToGet) );
+		form.AddField("PHP_variable", AES.encrypt(myVarToSet) );
 		form.AddField("PHP_varValue", AES.encrypt(varValue));
 		form.AddField("PHP_action", AES.encrypt("SetVariable"));
 		
