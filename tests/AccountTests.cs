@@ -12,7 +12,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The account jobs, against the server stand-in on a free port.</summary>
+/// <summary>The account actions and menus, against the server stand-in on a free port.</summary>
 public class AccountTests
 {
     static readonly StringWriter mail = new StringWriter();
