@@ -39,7 +39,6 @@ public class inLogin_playmakerVariable : MonoBehaviour {
 		if (w.error != null) {
 			//error connection
 			global.PM_VariableState = 2;
-			w.Dispose();
 		} else {
 			// An empty reply leaves the previous onlineVariableResult in place.
 			if(w.text.Length > 0)
@@ -47,8 +46,8 @@ public class inLogin_playmakerVariable : MonoBehaviour {
 				onlineVariableResult = (AES.decrypt(w.text) + string.Empty).Trim();
 			}
 			global.PM_VariableState = 1;
-			w.Dispose();
 		}
+		w.Dispose();
 	}
 
 	public IEnumerator SetOnlineVariable(string myVarToSet, string varValue) {

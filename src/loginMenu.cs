@@ -44,7 +44,6 @@ public class loginMenu : MonoBehaviour {
 		if (w.error != null) {
 			//error connection
 			global.PM_ConnectionState = 200;
-			w.Dispose();
 		} else {
 			switch (w.text.Trim()) {
 				case "LOGIN_OK":
@@ -56,8 +55,8 @@ public class loginMenu : MonoBehaviour {
 				case "NO_USER": global.PM_ConnectionState = 204; break;
 				default: global.PM_ConnectionState = 20666; break;
 			}
-			w.Dispose();
 		}
+		w.Dispose();
 	}
 
 	public IEnumerator Register() {
